@@ -53,6 +53,7 @@ namespace Quest.Tuning.SQLSvr.Presentation.WinformProxy.Views
         public bool ShowDialog(object aOwner)
         {
             bool result = false;
+            FTempSelectTraceTableName = null;
             using (frmTraceTableBrowser winSelectTraceTable = new frmTraceTableBrowser())
             {
                 winSelectTraceTable.HideShowTableCheckBox();
