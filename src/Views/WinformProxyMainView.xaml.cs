@@ -221,11 +221,11 @@ namespace Quest.Tuning.SQLSvr.Presentation.WinformProxy.Views
 
         public void MainTabSearch(string aSearchEngine, string aSearchUrl, string aSearchContent)
         {
-            SearchEngine seacrhEngineEnum;
+            SearchEngine searchEngine;
             // An engine name that does not parse to SearchEngine is ignored and no search runs.
-            if (Enum.TryParse(aSearchEngine, out seacrhEngineEnum))
+            if (Enum.TryParse(aSearchEngine, out searchEngine))
             {
-                AllWinModules.ucMainTabs1_Search(seacrhEngineEnum, aSearchUrl, aSearchContent);
+                AllWinModules.ucMainTabs1_Search(searchEngine, aSearchUrl, aSearchContent);
             }
         }
         #endregion
