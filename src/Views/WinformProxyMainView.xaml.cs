@@ -183,14 +183,10 @@ namespace Quest.Tuning.SQLSvr.Presentation.WinformProxy.Views
         }
         #endregion
 
-        #region Beta 1
-
         [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
         private static extern int SetWindowLong(HandleRef hWnd, int nIndex, int dwNewLong);
 
-        #endregion
-
-        #region IWinProxyMainView Members
+        #region IWinformProxyMainView Members
 
         public void MainTabChanged(LabModules aSelectedModule, bool aAction, LabModules aPrevModule)
         {
@@ -230,7 +226,7 @@ namespace Quest.Tuning.SQLSvr.Presentation.WinformProxy.Views
         }
         #endregion
 
-        #region IWord Members
+        #region IHelpService Members
         public static void SetLogging()
         {
             TLogMessage.WriteToLogFile = TParaComm.TParaDebug.Instance.WriteToLogFile;
